@@ -22,7 +22,7 @@ public class VariableManager : MonoBehaviour
     private void Start()
     {
         // Устанавливаем путь для сохранения файла
-        saveFilePath = Application.persistentDataPath + "/savefile.txt";
+        saveFilePath = Application.persistentDataPath + "/save_data.txt";
 
         // Loading runs before the sprite is set, so the button shows the saved var1 and not the
         // Inspector value.
