@@ -187,11 +187,15 @@ public class FungusTextManager : MonoBehaviour
             string json = File.ReadAllText(outputPath);
             var wrapper = JsonUtility.FromJson<BlockDataWrapper>(json);
 
-            // Entries are matched to commands by block name and command type only, not by
-            // position. Every command of that type in the block gets this entry's text, and a
-            // later entry for the same block writes over it.
+            // The n-th entry of a block and command type goes into the n-th command of that type
+            // in the block, the order ExportText wrote them in.
+            var entryCounts = new Dictionary<(string, string), int>();
             foreach (var blockData in wrapper.blocks)
             {
+                entryCounts.TryGetValue((blockData.blockName, blockData.blockType), out int entryIndex);
+                entryCounts[(blockData.blockName, blockData.blockType)] = entryIndex + 1;
+                int commandIndex = 0;
+
                 // Найдем блок по имени
                 Block targetBlock = flowchart.FindBlock(blockData.blockName);
 
@@ -208,17 +212,17 @@ public class FungusTextManager : MonoBehaviour
                     try
                     {
                         if (blockData.blockType == "Say" &&
-                            command is Say sayCommand)
+                            command is Say sayCommand && commandIndex++ == entryIndex)
                         {
                             SetPrivateFieldValue(sayCommand, "storyText", blockData.text);
                         }
                         else if (blockData.blockType == "Menu" &&
-                                 command is Menu menuCommand)
+                                 command is Menu menuCommand && commandIndex++ == entryIndex)
                         {
                             SetMenuOptionsReflection(menuCommand, blockData.menuOptions);
                         }
                         else if (blockData.blockType == "SetText" &&
-                                 command.GetType().Name == "SetText")
+                                 command.GetType().Name == "SetText" && commandIndex++ == entryIndex)
                         {
                             try
                             {
