@@ -83,11 +83,12 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         private readonly List<IEnumerator> coroutines = new List<IEnumerator>();
+        private readonly List<IEnumerator> startedThisFrame = new List<IEnumerator>();
 
-        /// <summary>Runs to the first yield at once; the rest goes on one step a frame.</summary>
+        /// <summary>Runs to the first yield at once; the rest goes on one step a frame, from the next frame.</summary>
         public void StartCoroutine(IEnumerator routine)
         {
-            if (routine.MoveNext()) coroutines.Add(routine);
+            if (routine.MoveNext()) startedThisFrame.Add(routine);
         }
 
         internal void StepCoroutines()
@@ -96,6 +97,8 @@ namespace UnityEngine
             {
                 if (!routine.MoveNext()) coroutines.Remove(routine);
             }
+            coroutines.AddRange(startedThisFrame);
+            startedThisFrame.Clear();
         }
     }
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
     public static class Engine
     {
         /// <summary>One frame: advances Time, calls Start once before a component's first Update,
-        /// then Update, then steps coroutines and the playing AudioSources.</summary>
+        /// then Update, then steps the coroutines of active objects and the playing AudioSources.</summary>
         public static void Step(float deltaTime = 1f / 60f)
         {
             Time.deltaTime = deltaTime;
@@ -20,7 +20,7 @@ namespace UnityEngine
             }
             foreach (var behaviour in behaviours.Where(b => b.isActiveAndEnabled && b.started))
                 behaviour.Call("Update");
-            foreach (var behaviour in behaviours.OfType<MonoBehaviour>().Where(b => b.isActiveAndEnabled))
+            foreach (var behaviour in behaviours.OfType<MonoBehaviour>())
                 behaviour.StepCoroutines();
             foreach (var source in behaviours.OfType<AudioSource>())
                 source.Advance(deltaTime);
@@ -65,8 +65,10 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
 
+        /// <summary>Writes PlayerPrefs to disk, as a normal quit does.</summary>
         public static void Quit()
         {
+            PlayerPrefs.Save();
             Debug.Log("Application.Quit: the player quits.");
         }
 
