@@ -72,4 +72,21 @@ public class FungusTextManagerTests : SceneTest
 
         Assert.Equal(new[] { "Hello", "Stay", "Go", "Chapter 1", "Title", "See you", "Yes", "No" }, Wording());
     }
+
+    [Fact]
+    public void ImportWithoutTheFileReportsItAndChangesNothing()
+    {
+        BuildStory().ImportText();
+        Assert.Contains($"File not found: {manager.outputPath}", log);
+        Assert.Equal(new[] { "Hello", "Stay", "Go", "Chapter 1", "Title", "Bye", "Yes", "No" }, Wording());
+    }
+
+    [Fact]
+    public void ExportWithoutAFlowchartReportsItAndWritesNoFile()
+    {
+        var tool = Add<FungusTextManager>("Tool", m => m.outputPath = Path.Combine(dataPath, "fungus_text.txt"));
+        tool.ExportText();
+        Assert.Contains("Flowchart not assigned!", log);
+        Assert.False(File.Exists(tool.outputPath));
+    }
 }
