@@ -118,7 +118,8 @@ public class ButtonController : MonoBehaviour
     {
         foreach (var buttonData in Buttons)
         {
-            buttonData.Button.gameObject.name = "Button(" + buttonData.VariableName + ")";
+            if (buttonData.Button != null)
+                buttonData.Button.gameObject.name = "Button(" + buttonData.VariableName + ")";
         }
     }
 }

@@ -36,7 +36,7 @@ public class ButtonImageSwitcher : MonoBehaviour
         foreach (var pair in buttonImagePairs)
         {
             // Incomplete pairs are skipped here. ValidateSetup reports them only once, at Start.
-            if (pair.button == null || pair.defaultImage == null || pair.alternateImage == null)
+            if (pair.button == null || pair.button.image == null || pair.defaultImage == null || pair.alternateImage == null)
                 continue;
 
             if (monitoredVariable == triggerValue)

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 public class MatchButtonHitboxToImage : MonoBehaviour
 {
     private Image image;
+    private bool resizing;
 
     private void Awake()
     {
@@ -18,10 +19,13 @@ public class MatchButtonHitboxToImage : MonoBehaviour
 
     private void UpdateHitbox()
     {
-        if (image == null || image.sprite == null)
+        if (image == null || image.sprite == null || resizing)
             return;
         
+        // SetNativeSize marks the material dirty too, which calls this method again.
+        resizing = true;
         image.SetNativeSize();
+        resizing = false;
     }
 
     private void OnDestroy()

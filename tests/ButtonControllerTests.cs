@@ -72,13 +72,15 @@ public class ButtonControllerTests : SceneTest
     }
 
     [Fact]
-    public void AMissingVariableHidesItsButtonWithVariableNotFound()
+    public void AMissingVariableHidesItsButtonWithVariableNotFoundAndAnEntryWithNoButtonIsSkipped()
     {
         var lost = Entry("ghost", (Kind.GreaterOrEqual, 0, "any"));
         var kept = Entry("day", (Kind.GreaterOrEqual, 0, "any"));
-        Run(5, lost, kept);
+        Run(5, lost, new Data { VariableName = "day" }, kept);
         Assert.Equal((false, false, "Variable Not Found"), Seen(lost));
         Assert.Contains("Variable not found: ghost", log);
+        Assert.Contains("Button data incomplete for button: Null Button", log);
         Assert.Equal((true, true, "any"), Seen(kept));
+        Assert.Equal("Button(day)", kept.Button.name);
     }
 }

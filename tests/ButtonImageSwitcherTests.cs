@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Pair = ButtonImageSwitcher.ButtonImagePair;
 
@@ -10,6 +11,7 @@ public class ButtonImageSwitcherTests : SceneTest
     {
         Sprite normal = new("normal"), alternate = new("alternate");
         var broken = NewButton("Broken");
+        var plain = new GameObject("Plain").AddComponent<Button>();
         var good = NewButton("Good");
         var switcher = Add<ButtonImageSwitcher>("Switcher", s =>
         {
@@ -17,6 +19,7 @@ public class ButtonImageSwitcherTests : SceneTest
             Set(s, "buttonImagePairs", new List<Pair>
             {
                 new() { button = broken, defaultImage = normal },
+                new() { button = plain, defaultImage = normal, alternateImage = alternate },
                 new() { button = good, defaultImage = normal, alternateImage = alternate },
             });
         });
@@ -32,5 +35,6 @@ public class ButtonImageSwitcherTests : SceneTest
         Assert.Equal(normal, good.image.sprite);
         Assert.Null(broken.image.sprite);
         Assert.Single(log, l => l == "Alternate Image is not assigned for button 'Broken'!");
+        Assert.Single(log, l => l == "The button 'Plain' does not have an Image component!");
     }
 }

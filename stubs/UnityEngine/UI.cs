@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the UI components the scripts use. Button.onClick is invoked by
-// the host for a click; an Image fires its dirty-material callbacks when its sprite changes.
+// the host for a click; an Image fires its dirty-material callbacks when its sprite changes and, as
+// in Unity, when SetNativeSize resizes it.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -19,13 +20,20 @@ namespace UnityEngine.UI
             {
                 if (currentSprite == value) return;
                 currentSprite = value;
-                foreach (var callback in dirtyMaterialCallbacks.ToArray()) callback();
+                SetMaterialDirty();
             }
         }
 
         public void SetNativeSize()
         {
-            if (currentSprite != null) rectTransform.sizeDelta = currentSprite.size;
+            if (currentSprite == null) return;
+            rectTransform.sizeDelta = currentSprite.size;
+            SetMaterialDirty();
+        }
+
+        private void SetMaterialDirty()
+        {
+            foreach (var callback in dirtyMaterialCallbacks.ToArray()) callback();
         }
 
         public void RegisterDirtyMaterialCallback(UnityAction action) => dirtyMaterialCallbacks.Add(action);
