@@ -182,12 +182,12 @@ public class VariableManager : MonoBehaviour
     /// <summary>
     /// Only 0 selects imageWhenZero. Any other value selects imageWhenOne.
     /// </summary>
-    private void UpdateButtonImage(int ver1)
+    private void UpdateButtonImage(int var1Value)
     {
         if (changingButton != null)
         {
-            // Меняем изображение кнопки в зависимости от значения ver1
-            changingButton.image.sprite = (ver1 == 0) ? imageWhenZero : imageWhenOne;
+            // Меняем изображение кнопки в зависимости от значения var1
+            changingButton.image.sprite = (var1Value == 0) ? imageWhenZero : imageWhenOne;
         }
         else
         {
