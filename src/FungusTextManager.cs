@@ -310,7 +310,7 @@ public class FungusTextManager : MonoBehaviour
         public string blockType;
         public string text;
         public MenuOption[] menuOptions;
-        public string objectName; // Added for SetText command
+        public string objectName; // For SetText commands
     }
 
     [System.Serializable]
